@@ -11,7 +11,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : MonoBehaviour, new()
         {
             var component = new T();
-            typeof(T).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, null);
+            typeof(T).GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(component, null);
             return component;
         }
     }

@@ -67,6 +67,7 @@ public class PluginTests
     public void OeEndingRunsOnlyInItsCampaigns()
     {
         Assert.Empty(RoomIn("OE_FINAL03", Saint).updateList);
+        Assert.Empty(RoomIn("OE_FINAL03", null).updateList);
         Assert.False(HoldsLizard("OE_FINAL03", Gourmand) || HoldsLizard("OE_FINAL03", Yellow) || HoldsLizard("OE_FINAL03", White));
     }
 

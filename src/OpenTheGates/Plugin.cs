@@ -134,7 +134,7 @@ namespace OpenTheGates
         {
             if(room.abstractRoom.name == "OE_FINAL03")
             {
-                if (room.game.GetStorySession.saveState.saveStateNumber != MoreSlugcats.MoreSlugcatsEnums.SlugcatStatsName.Gourmand
+                if (!room.game.IsStorySession || room.game.GetStorySession.saveState.saveStateNumber != MoreSlugcats.MoreSlugcatsEnums.SlugcatStatsName.Gourmand
                 && room.game.GetStorySession.saveState.saveStateNumber != SlugcatStats.Name.Yellow
                 && room.game.GetStorySession.saveState.saveStateNumber != SlugcatStats.Name.White)
                 {
