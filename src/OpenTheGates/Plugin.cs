@@ -7,7 +7,6 @@ using MoreSlugcats;
 using MonoMod;
 using MonoMod.Cil;
 using Mono.Cecil.Cil;
-using OpenTheGates;
 using BepInEx.Logging;
 using RWCustom;
 
