@@ -110,8 +110,7 @@ namespace OpenTheGates
 
         private string[] SlugcatStats_getSlugcatOptionalRegions(On.SlugcatStats.orig_getSlugcatOptionalRegions orig, SlugcatStats.Name i)
         {
-            string[] result = orig(i);
-            List<string> list = new List<string>(result);
+            List<string> list = new List<string>(orig(i));
 
             if (!list.Contains("OE"))
             {
