@@ -108,9 +108,9 @@ namespace OpenTheGates
             return orig(character, baseAcronym);
         }
 
-        private string[] SlugcatStats_getSlugcatOptionalRegions(On.SlugcatStats.orig_getSlugcatOptionalRegions orig, SlugcatStats.Name i)
+        private string[] SlugcatStats_getSlugcatOptionalRegions(On.SlugcatStats.orig_getSlugcatOptionalRegions orig, SlugcatStats.Name character)
         {
-            List<string> list = new List<string>(orig(i));
+            List<string> list = new List<string>(orig(character));
 
             if (!list.Contains("OE"))
             {
